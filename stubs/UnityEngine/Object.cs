@@ -64,10 +64,7 @@ namespace UnityEngine
 
         public static void DontDestroyOnLoad(Object pObject) => ((GameObject)pObject).mKept = true;
 
-        public static Object FindObjectOfType(Type pType)
-        {
-            return PlayerLoop.mObjects.Where(o => o.activeSelf).SelectMany(o => o.mComponents).FirstOrDefault(pType.IsInstanceOfType);
-        }
+        public static Object FindObjectOfType(Type pType) => PlayerLoop.Live().Find(pType.IsInstanceOfType);
     }
 
     public class GameObject : Object

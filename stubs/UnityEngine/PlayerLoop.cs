@@ -134,7 +134,7 @@ namespace UnityEngine
             }
         }
 
-        static List<Component> Live() => mObjects.Where(o => o.activeSelf).SelectMany(o => o.mComponents).ToList();
+        internal static List<Component> Live() => mObjects.Where(o => o.activeSelf).SelectMany(o => o.mComponents).ToList();
 
         static bool IsEnabled(Component pComponent) => !(pComponent is Behaviour lBehaviour) || lBehaviour.enabled;
 
