@@ -43,6 +43,7 @@ public class HUD : MonoBehaviour {
     public Image opponent;
 
     private int opponentDiedCounter = 0;
+    private bool isMatchOver = false;
 
     /// <summary>
     /// Seconds left in the match; Start resets it to 300 whatever the inspector holds.
@@ -77,14 +78,18 @@ public class HUD : MonoBehaviour {
     }
 
     /// <summary>
-    /// Each tick restarts this coroutine instead of looping. The chain ends when time reaches zero,
-    /// so the fail dialog is started once.
+    /// Each tick restarts this coroutine instead of looping. The chain ends when time reaches zero
+    /// or the match is over, so the fail dialog is started once.
     /// </summary>
     IEnumerator showTimeState()
     {
         // WaitForSeconds follows Time.timeScale, so the countdown slows while a dialog has slowed
         // time.
         yield return timeDelay;
+        if (isMatchOver)
+        {
+            yield break;
+        }
         TimeInHand--;
         if (TimeInHand <= 0)
         {
@@ -133,12 +138,22 @@ public class HUD : MonoBehaviour {
 
     public void showLevelFailedDialogWithDelay(float delay)
     {
+        if (isMatchOver)
+        {
+            return;
+        }
+        isMatchOver = true;
         GameContants.currentGameState = GameContants.GameStates.Pause;
         StartCoroutine(showDialogWithDelay(delay, Dialogs.Failed));
     }
 
     public void showLevelCompleteDialogWithDelay(float delay)
     {
+        if (isMatchOver)
+        {
+            return;
+        }
+        isMatchOver = true;
         GameContants.currentGameState = GameContants.GameStates.Pause;
         StartCoroutine(showDialogWithDelay(delay, Dialogs.Complete));
     }

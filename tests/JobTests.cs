@@ -99,8 +99,16 @@ public class JobTests
     [Fact]
     public void CountdownRunsFrom300ToTimesUp()
     {
-        string lPrinted = new Game().Do(Match(0, 0, 0) + "\nwait 301\nwait 6");
+        Game lGame = new Game();
+        string lPrinted = lGame.Do(Match(0, 0, 0) + "\nwait 301\nwait 6");
         InOrder(lPrinted, "timmerTxt text 299\n", "timmerTxt text 1\n", "levelFailTitleTxt text Time's Up!", "levelFailedDialog active True");
+        Assert.DoesNotContain("ad shown", lGame.Do("hit PlayerA0(Clone) 5000\nwait 6"));
+
+        lGame = new Game();
+        lGame.Do($"hit {Opponents(lGame.Do(Match(0, 0, 0)))[0]} 5000\nwait 6");
+        lPrinted = lGame.Do("wait 300");
+        Assert.DoesNotContain("timmerTxt", lPrinted);
+        Assert.DoesNotContain("levelFailedDialog", lPrinted);
     }
 
     [Fact]
@@ -117,6 +125,11 @@ public class JobTests
         InOrder(lPrinted, "opponentSlider value 0", "time scale 0.2");
         Assert.DoesNotContain("levelCompleteDialog", lPrinted);
         InOrder(lGame.Do("wait 1.5"), "time scale 1", "SoundManager plays won once", "levelCompleteDialog active True");
+
+        lGame = new Game();
+        string[] lOpponents = Opponents(lGame.Do(Match(0, 2, 0, 1, 2)));
+        lGame.Do("hit PlayerA0(Clone) 5000\nwait 6");
+        Assert.DoesNotContain("levelCompleteDialog", lGame.Do(string.Join("\n", lOpponents.Select(o => $"hit {o} 5000")) + "\nwait 6"));
     }
 
     [Fact]
