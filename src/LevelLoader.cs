@@ -35,12 +35,12 @@ public class LevelLoader : MonoBehaviour {
             // Random.Range with an int maximum excludes it, so the results are 0..99999. The % 5
             // then gives a slot from 0 to 4.
             int lCurrentOpponentID = Random.Range(0, 100000) % 5;
-            GameObject lCurrentOpponent = Instantiate(pOpponentTeam[lCurrentOpponentID].gameObject, opponentPlayersPosition[0], Quaternion.Euler(new Vector3(0,45,0)));
+            Instantiate(pOpponentTeam[lCurrentOpponentID].gameObject, opponentPlayersPosition[0], Quaternion.Euler(new Vector3(0,45,0)));
         }
         else if (GameContants.currentFightType == GameContants.FightType.ONE_TO_MANY)
         {
             int lCurrentOpponentID = Random.Range(0, 100000) % 5;
-            GameObject lCurrentOpponent = Instantiate(pOpponentTeam[lCurrentOpponentID].gameObject, opponentPlayersPosition[0], Quaternion.Euler(new Vector3(0, 45, 0)));
+            Instantiate(pOpponentTeam[lCurrentOpponentID].gameObject, opponentPlayersPosition[0], Quaternion.Euler(new Vector3(0, 45, 0)));
 
 
             int lCurrentOpponentID2 = Random.Range(0, 100000) % 5;
@@ -50,7 +50,7 @@ public class LevelLoader : MonoBehaviour {
             {
                 if (lCurrentOpponentID2!= lCurrentOpponentID)
                 {
-                    GameObject lCurrentOpponentF2 = Instantiate(pOpponentTeam[lCurrentOpponentID2].gameObject, opponentPlayersPosition[1], Quaternion.Euler(new Vector3(0, 45, 0)));
+                    Instantiate(pOpponentTeam[lCurrentOpponentID2].gameObject, opponentPlayersPosition[1], Quaternion.Euler(new Vector3(0, 45, 0)));
                     break;
                 }
                 else
@@ -63,7 +63,7 @@ public class LevelLoader : MonoBehaviour {
         else if (GameContants.currentFightType == GameContants.FightType.MANAY_TO_MANY)
         {
             int lCurrentOpponentID = Random.Range(0, 100000) % 5;
-            GameObject lCurrentOpponent = Instantiate(pOpponentTeam[lCurrentOpponentID].gameObject, opponentPlayersPosition[0], Quaternion.Euler(new Vector3(0, 45, 0)));
+            Instantiate(pOpponentTeam[lCurrentOpponentID].gameObject, opponentPlayersPosition[0], Quaternion.Euler(new Vector3(0, 45, 0)));
 
 
             int lCurrentOpponentID2 = Random.Range(0, 100000) % 5;
@@ -71,7 +71,7 @@ public class LevelLoader : MonoBehaviour {
             {
                 if (lCurrentOpponentID2 != lCurrentOpponentID)
                 {
-                    GameObject lCurrentOpponentF2 = Instantiate(pOpponentTeam[lCurrentOpponentID2].gameObject, opponentPlayersPosition[1], Quaternion.Euler(new Vector3(0, 45, 0)));
+                    Instantiate(pOpponentTeam[lCurrentOpponentID2].gameObject, opponentPlayersPosition[1], Quaternion.Euler(new Vector3(0, 45, 0)));
                     break;
                 }
                 else
@@ -87,7 +87,7 @@ public class LevelLoader : MonoBehaviour {
                 // probability 2/5.
                 if (lCurrentOpponentID2 != lCurrentOpponentID3&& lCurrentOpponentID3!= lCurrentOpponentID)
                 {
-                    GameObject lCurrentOpponentF3 = Instantiate(pOpponentTeam[lCurrentOpponentID3].gameObject, opponentPlayersPosition[2], Quaternion.Euler(new Vector3(0, 45, 0)));
+                    Instantiate(pOpponentTeam[lCurrentOpponentID3].gameObject, opponentPlayersPosition[2], Quaternion.Euler(new Vector3(0, 45, 0)));
                     break;
                 }
                 else
@@ -99,11 +99,11 @@ public class LevelLoader : MonoBehaviour {
 
             // Friends use selection slots 1 and 2. These slots are filled only in the
             // three-versus-three mode; the others are left at -1.
-            GameObject lCurrentFriends = Instantiate(pFriendTeam[GameContants.selectedPlayerIDs[1]].gameObject, currentPlayersPosition[1], Quaternion.Euler(new Vector3(0, -135, 0)));
-            GameObject lCurrentFriend2 = Instantiate(pFriendTeam[GameContants.selectedPlayerIDs[2]].gameObject, currentPlayersPosition[2], Quaternion.Euler(new Vector3(0, -135, 0)));
+            Instantiate(pFriendTeam[GameContants.selectedPlayerIDs[1]].gameObject, currentPlayersPosition[1], Quaternion.Euler(new Vector3(0, -135, 0)));
+            Instantiate(pFriendTeam[GameContants.selectedPlayerIDs[2]].gameObject, currentPlayersPosition[2], Quaternion.Euler(new Vector3(0, -135, 0)));
         }
 
         // The player always uses slot 0 and is spawned last, after the opponents and friends.
-        GameObject lCurrentPlayers = Instantiate(pPlayerTeam[GameContants.selectedPlayerIDs[0]].gameObject, currentPlayersPosition[0], Quaternion.Euler(new Vector3(0,-135,0)));
+        Instantiate(pPlayerTeam[GameContants.selectedPlayerIDs[0]].gameObject, currentPlayersPosition[0], Quaternion.Euler(new Vector3(0,-135,0)));
     }
 }
