@@ -98,7 +98,7 @@ public class HUD : MonoBehaviour {
         }
         else
         {
-            timmerTxt.text = TimeInHand + string.Empty;
+            timmerTxt.text = TimeInHand.ToString();
             StartCoroutine(showTimeState());
         }
     }	
