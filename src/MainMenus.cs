@@ -22,7 +22,7 @@ public class MainMenus : MonoBehaviour {
     /// <summary>
     /// Blocks the back key while a menu animation and its delayed reveal are still running.
     /// </summary>
-    private bool isMenuInTransaction = false;
+    private bool isMenuInTransition = false;
 
     WaitForSeconds menuShowDelay1st = new WaitForSeconds(0.65f);
     WaitForSeconds menuShowDelay2nd = new WaitForSeconds(0.65f);
@@ -50,7 +50,7 @@ public class MainMenus : MonoBehaviour {
 	void Update () {
 	    if(Input.GetKeyDown(KeyCode.Escape))
         {
-            if (!isMenuInTransaction)
+            if (!isMenuInTransition)
             {
                 BackKeyPressed();
             }
@@ -78,7 +78,7 @@ public class MainMenus : MonoBehaviour {
     public void SelectTeam(int pTeamID)
     {
         SoundManager.Instance.PlaySound(0);
-        isMenuInTransaction = true;
+        isMenuInTransition = true;
         GameContants.currentTeam = pTeamID;
         teamSelectionMenu.SetActive(false);
         if (GameContants.currentTeam == 0)
@@ -97,7 +97,7 @@ public class MainMenus : MonoBehaviour {
     public void SelectFightingType(int pFightingTypeID)
     {
         SoundManager.Instance.PlaySound(0);
-        isMenuInTransaction = true;
+        isMenuInTransition = true;
         if(pFightingTypeID == 0)
         {
             GameContants.currentFightType = GameContants.FightType.ONE_TO_ONE;
@@ -242,7 +242,7 @@ public class MainMenus : MonoBehaviour {
             mAnimator.SetBool("isPlayerSelectionB", false);
         }
 
-        isMenuInTransaction = false;
+        isMenuInTransition = false;
     }
 
     public void MoreGames()
