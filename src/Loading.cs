@@ -23,8 +23,8 @@ public class Loading : MonoBehaviour {
 		StartCoroutine (showDifferentSplash ());
 	}
 
-	IEnumerator LevelCoroutine(int levelName) {
-		AsyncOperation async = SceneManager.LoadSceneAsync (levelName);
+	IEnumerator LevelCoroutine(int sceneIndex) {
+		AsyncOperation async = SceneManager.LoadSceneAsync (sceneIndex);
 		async.allowSceneActivation = true;
 		while (!async.isDone)
 		{
